@@ -394,8 +394,8 @@ namespace Solderel.Lms.Business.BAL
 
                         if (!licenseFile.Trim().Equals("") && !projectFile.Trim().Equals(""))
                         {
-                            string projectFilePath = System.IO.Path.GetDirectoryName(
-                            System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + "\\ProjectFile\\" + projectFile;
+                            string projectFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(
+                            System.Reflection.Assembly.GetExecutingAssembly().Location), "ProjectFile", projectFile);
 
                             if (System.IO.File.Exists(projectFilePath))
                             {
@@ -797,8 +797,8 @@ namespace Solderel.Lms.Business.BAL
 
                         if (!licenseFile.Trim().Equals("") && !projectFile.Trim().Equals(""))
                         {
-                            string projectFilePath = System.IO.Path.GetDirectoryName(
-                            System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + "\\ProjectFile\\" + projectFile;
+                            string projectFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(
+                            System.Reflection.Assembly.GetExecutingAssembly().Location), "ProjectFile", projectFile);
 
                             if (System.IO.File.Exists(projectFilePath))
                             {

@@ -9,16 +9,16 @@ namespace Solderel.Lms.Tests
     public class SupportTests
     {
         /// <summary>
-        /// A product and a serial licensed to a new company; returns its customer ID
+        /// A product and a serial licensed to a new company, with the customer ID it was given
         /// </summary>
-        private static (int SoftwareId, long SerialId, string Serial, string Company, string Hwid, long CustomerId) Licensed()
+        private static (int SoftwareId, string ProductCode, long SerialId, string Serial, string Company, string Hwid, long CustomerId) Licensed()
         {
             var product = Product();
             var serial = Serial(product.Id, "Branch=2");
             string company = Unique("Acme"), hwid = Unique("HW");
             Assert.Equal(0, Issue(serial.Serial, product.Code, hwid, company).ErrorCode);
             long customerId = Convert.ToInt64(Facade.GetTable("select CustomerID from SWSerial where ID = " + serial.Id).Rows[0][0]);
-            return (product.Id, serial.Id, serial.Serial, company, hwid, customerId);
+            return (product.Id, product.Code, serial.Id, serial.Serial, company, hwid, customerId);
         }
 
         private static DataTable ParamList(int softwareId, string name, string value)
@@ -52,7 +52,7 @@ namespace Solderel.Lms.Tests
         public void SerialViewDetails_GivesSerialParametersAndLicences()
         {
             var licensed = Licensed();
-            Issue(licensed.Serial, Facade.GetTable("select ProductCode from Software where ID = " + licensed.SoftwareId).Rows[0][0].ToString(), licensed.Hwid, licensed.Company);
+            Issue(licensed.Serial, licensed.ProductCode, licensed.Hwid, licensed.Company);
 
             DataSet details = Facade.SerialViewDetails((ulong)licensed.CustomerId, (ulong)licensed.SerialId);
 

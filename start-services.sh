@@ -15,8 +15,10 @@ if [ ${#need[@]} -gt 0 ]; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}"
 fi
 
+# The servers keep none of the caller's descriptors above 2, so a runner that waits for its pipes to close isn't held.
+detached() { local fd; for fd in /proc/$BASHPID/fd/*; do fd=${fd##*/}; [ "$fd" -gt 2 ] && eval "exec $fd>&-"; done; exec "$@"; }
 [ -d /etc/postgresql/15/main ] || pg_createcluster 15 main
-pg_ctlcluster 15 main status >/dev/null 2>&1 || pg_ctlcluster 15 main start
+pg_ctlcluster 15 main status >/dev/null 2>&1 || (detached pg_ctlcluster 15 main start)
 until pg_isready -q -h 127.0.0.1 -p 5432; do sleep 1; done
 
 as_postgres() { runuser -u postgres -- "$@"; }
@@ -28,7 +30,7 @@ as_postgres createdb -O lms lms
 PGPASSWORD=lms psql -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -U lms -d lms -f src/Data/Schema.sql
 
 if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
-    nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 >>"$MAIL_LOG" 2>&1 &
+    (detached nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 >>"$MAIL_LOG" 2>&1) &
     for _ in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null && break; sleep 0.5; done
 fi
 echo "PostgreSQL on 127.0.0.1:5432 (database lms), mail on 127.0.0.1:2525 (log $MAIL_LOG)"

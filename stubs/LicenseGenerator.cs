@@ -42,11 +42,12 @@ namespace SOLDEREL.LicenseManager
                 body.Append(param.Key).Append('=').Append(param.Value).Append('\n');
             }
 
+            string text = body.ToString();
             using (HMACSHA256 hmac = new HMACSHA256(Encoding.UTF8.GetBytes(key)))
             {
-                licenseFirst = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(body.ToString())));
+                licenseFirst = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(text)));
             }
-            licenseData = Encoding.UTF8.GetBytes(body.ToString() + "Signature=" + licenseFirst + "\n");
+            licenseData = Encoding.UTF8.GetBytes(text + "Signature=" + licenseFirst + "\n");
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Solderel.Lms.Data
         }
 
         /// <summary>
-        /// One table a result set of the query
+        /// One table per result set of the query
         /// </summary>
         private static DataSet Fill(string query, params object[] values)
         {
@@ -118,7 +118,7 @@ namespace Solderel.Lms.Data
         }
 
         /// <summary>
-        /// One table a result set of the query
+        /// One table per result set of the query
         /// </summary>
         /// <param name="query">one or more select statements</param>
         public static DataSet GetDataSet(string query)

@@ -75,7 +75,7 @@ namespace Solderel.Lms.Business.BAL
 
                 //Check validity of Serial Number & get product details
                 int softwareID = 0;
-                bool cId = false, cEmail = false;
+                bool hasCustomer = false, emailChanged = false;
                 long custID = 0;
                 List<long> lstSerialID = new List<long>();
 
@@ -122,7 +122,7 @@ namespace Solderel.Lms.Business.BAL
                                     if (softSerDtl.CustomerID != null)
                                     {
                                         custID = (long)softSerDtl.CustomerID;
-                                        cId = true;
+                                        hasCustomer = true;
 
                                         //Check License is same HWID
                                         if (string.Compare(param.HWID, softSerDtl.HWID, true) != 0)
@@ -138,7 +138,7 @@ namespace Solderel.Lms.Business.BAL
                                         //check Same Email
                                         if (string.Compare(param.CompanyEmail, softSerDtl.CompanyEMail, true) != 0)
                                         {
-                                            cEmail = true;
+                                            emailChanged = true;
                                         }
                                     }
 
@@ -161,14 +161,14 @@ namespace Solderel.Lms.Business.BAL
                     //Activation Check
                     if (param.ActivationStatus == 1)
                     {
-                        if (!cId || cEmail)
+                        if (!hasCustomer || emailChanged)
                         {
                             byte[] randomBytes = new byte[4];
                             using (System.Security.Cryptography.RNGCryptoServiceProvider rng = new System.Security.Cryptography.RNGCryptoServiceProvider())
                             {
                                 rng.GetBytes(randomBytes);
                             }
-                            string varacode = (100000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 899999)).ToString();
+                            string activationCode = (100000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 899999)).ToString();
 
                             string emailBody = string.Format(@"<html>
                                             <body><br/>
@@ -179,13 +179,13 @@ namespace Solderel.Lms.Business.BAL
                                             SOLDEREL SUPPORT TEAM<br/><br/>
                                             This is a system generated message. Please do not reply to this e-mail.
                                             </body>
-                                            </html>", varacode);
+                                            </html>", activationCode);
                             
                             string mailstatus = sendMail(param.CompanyEmail, "", "License Activation Code", emailBody, "");
 
                             license.ErrorCode = 1;
                             license.ErrorMessage = "";
-                            license.ActivationCode = varacode.Trim();
+                            license.ActivationCode = activationCode.Trim();
                             lstLicResp.Add(license);
 
                             return lstLicResp;
@@ -278,24 +278,24 @@ namespace Solderel.Lms.Business.BAL
                                 {
                                     int readerCount = 0;
                                     int newreaderCount = 0;
-                                    int.TryParse(paramList["Reader"].Trim(), out newreaderCount);
-                                    int.TryParse(softParam.ParamValue.Trim(), out readerCount);
+                                    int.TryParse(paramList["Reader"].Trim(), out readerCount);
+                                    int.TryParse(softParam.ParamValue.Trim(), out newreaderCount);
                                     paramList["Reader"] = (readerCount + newreaderCount).ToString();
                                 }                                
                                 else if (string.Compare(softParam.ParamName, "Elevator", true) == 0 && paramList.ContainsKey("Elevator"))
                                 {
                                     int elevatorCount = 0;
                                     int newelevatorCount = 0;
-                                    int.TryParse(paramList["Elevator"].Trim(), out newelevatorCount);
-                                    int.TryParse(softParam.ParamValue.Trim(), out elevatorCount);
+                                    int.TryParse(paramList["Elevator"].Trim(), out elevatorCount);
+                                    int.TryParse(softParam.ParamValue.Trim(), out newelevatorCount);
                                     paramList["Elevator"] = (elevatorCount + newelevatorCount).ToString();
                                 }
                                 else if (string.Compare(softParam.ParamName, "Channel", true) == 0 && paramList.ContainsKey("Channel"))
                                 {
                                     int channelCount = 0;
                                     int newchannelCount = 0;
-                                    int.TryParse(paramList["Channel"].Trim(), out newchannelCount);
-                                    int.TryParse(softParam.ParamValue.Trim(), out channelCount);
+                                    int.TryParse(paramList["Channel"].Trim(), out channelCount);
+                                    int.TryParse(softParam.ParamValue.Trim(), out newchannelCount);
                                     paramList["Channel"] = (channelCount + newchannelCount).ToString();
                                 }
                                 else if (string.Compare(softParam.ParamName, "UM", true) == 0 && paramList.ContainsKey("UM"))
@@ -703,24 +703,24 @@ namespace Solderel.Lms.Business.BAL
                             {
                                 int readerCount = 0;
                                 int newreaderCount = 0;
-                                int.TryParse(paramList["Reader"].Trim(), out newreaderCount);
-                                int.TryParse(softParam.ParamValue.Trim(), out readerCount);
+                                int.TryParse(paramList["Reader"].Trim(), out readerCount);
+                                int.TryParse(softParam.ParamValue.Trim(), out newreaderCount);
                                 paramList["Reader"] = (readerCount + newreaderCount).ToString();
                             }
                             else if (string.Compare(softParam.ParamName, "Elevator", true) == 0 && paramList.ContainsKey("Elevator"))
                             {
                                 int elevatorCount = 0;
                                 int newelevatorCount = 0;
-                                int.TryParse(paramList["Elevator"].Trim(), out newelevatorCount);
-                                int.TryParse(softParam.ParamValue.Trim(), out elevatorCount);
+                                int.TryParse(paramList["Elevator"].Trim(), out elevatorCount);
+                                int.TryParse(softParam.ParamValue.Trim(), out newelevatorCount);
                                 paramList["Elevator"] = (elevatorCount + newelevatorCount).ToString();
                             }
                             else if (string.Compare(softParam.ParamName, "Channel", true) == 0 && paramList.ContainsKey("Channel"))
                             {
                                 int channelCount = 0;
                                 int newchannelCount = 0;
-                                int.TryParse(paramList["Channel"].Trim(), out newchannelCount);
-                                int.TryParse(softParam.ParamValue.Trim(), out channelCount);
+                                int.TryParse(paramList["Channel"].Trim(), out channelCount);
+                                int.TryParse(softParam.ParamValue.Trim(), out newchannelCount);
                                 paramList["Channel"] = (channelCount + newchannelCount).ToString();
                             }
                             else if (string.Compare(softParam.ParamName, "UM", true) == 0 && paramList.ContainsKey("UM"))

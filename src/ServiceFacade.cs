@@ -337,7 +337,7 @@ namespace Solderel.Lms.Business
         {
             try
             {
-                return licBal.UpdateCustomer(softwareID, customerID, email, name, address, contact, phone1, phone2, modifiedBy, licParamList).ToString();
+                return licBal.UpdateCustomer(softwareID, customerID, email, name, address, contact, phone1, phone2, modifiedBy, licParamList);
             }
             catch (Exception e)
             {
@@ -349,7 +349,7 @@ namespace Solderel.Lms.Business
         {
             try
             {
-                return licBal.UpdateLicense(serialID, softwareID, customerID, email, name, contact, phone1, phone2, modifiedBy, version, hWID).ToString();
+                return licBal.UpdateLicense(serialID, softwareID, customerID, email, name, contact, phone1, phone2, modifiedBy, version, hWID);
             }
             catch (Exception e)
             {

@@ -99,8 +99,7 @@ namespace Solderel.Lms.Business.BAL
                 if (employeeID == 0)
                 {
                     System.Security.Cryptography.MD5CryptoServiceProvider md5Hash = new System.Security.Cryptography.MD5CryptoServiceProvider();
-                    String hashedPasswordForEmployee = System.Convert.ToBase64String(md5Hash.ComputeHash(System.Text.Encoding.UTF8.GetBytes(empID.Trim())));
-                    password = hashedPasswordForEmployee;
+                    password = System.Convert.ToBase64String(md5Hash.ComputeHash(System.Text.Encoding.UTF8.GetBytes(empID.Trim())));
                 }
                 string strResult = Solderel.Lms.Data.DalAdapter.AddModEmployee(employeeID, empID.Trim(), name.Trim(),password,
                     privilegeID, email.Trim(),Expdate , modifiedBy);

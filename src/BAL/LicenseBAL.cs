@@ -27,7 +27,7 @@ namespace Solderel.Lms.Business.BAL
             try
             {
                 return Solderel.Lms.Data.DalAdapter.UpdateCustomer(softwareID, customerID, email, name,
-                    address, contact, phone1, phone2, modifiedBy, licParamList).ToString();
+                    address, contact, phone1, phone2, modifiedBy, licParamList);
             }
             catch (Exception ex)
             {
@@ -58,7 +58,7 @@ namespace Solderel.Lms.Business.BAL
             {
                 return Solderel.Lms.Data.DalAdapter.UpdateLicense(serialID, softwareID, customerID, email, name,
                     contact, phone1, phone2,
-                    modifiedBy, version, hWID).ToString();
+                    modifiedBy, version, hWID);
             }
             catch (Exception ex)
             {

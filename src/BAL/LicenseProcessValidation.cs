@@ -443,7 +443,6 @@ namespace Solderel.Lms.Business.BAL
                             //Update License Log
                             foreach (long ser in lstSerialID)
                             {
-                                resultCode = "";
                                 resultCode = DalAdapter.UpdateLicense(ser, softwareID, custID, param.SIEmail,
                                                                                         param.SIName, param.SIContact, param.SIPhone1,
                                                                                         param.SIPhone2, param.ModifiedBy,
@@ -847,7 +846,6 @@ namespace Solderel.Lms.Business.BAL
                             //Update License Log
                             foreach (long ser in lstSerialID)
                             {
-                                resultCode = "";
                                 resultCode = DalAdapter.UpdateLicense(ser, softwareID, custID, param.SIEmail,
                                                                                         param.SIName, param.SIContact, param.SIPhone1,
                                                                                         param.SIPhone2, param.ModifiedBy,
@@ -987,22 +985,22 @@ namespace Solderel.Lms.Business.BAL
                 int timeOut = 1200000;
                 bool enableSSL = false;
 
-                int.TryParse(System.Configuration.ConfigurationManager.AppSettings["Port"].ToString().Trim(), out portno);
+                int.TryParse(System.Configuration.ConfigurationManager.AppSettings["Port"].Trim(), out portno);
                 if (portno == 0)
                 {
                     portno = 587;
                 }
 
-                int.TryParse(System.Configuration.ConfigurationManager.AppSettings["TimeOut"].ToString().Trim(), out timeOut);
+                int.TryParse(System.Configuration.ConfigurationManager.AppSettings["TimeOut"].Trim(), out timeOut);
                 if (timeOut == 0)
                 {
                     timeOut = 1200000;
                 }
 
-                SMTPName = System.Configuration.ConfigurationManager.AppSettings["SMTPName"].ToString().Trim();
-                ManagerMailID = System.Configuration.ConfigurationManager.AppSettings["MailID"].ToString().Trim();
-                ManagerPassword = Data.Crypto.Decrypt(System.Configuration.ConfigurationManager.AppSettings["PWD"].ToString().Trim());
-                bool.TryParse(System.Configuration.ConfigurationManager.AppSettings["EnableSSL"].ToString().Trim(), out enableSSL);
+                SMTPName = System.Configuration.ConfigurationManager.AppSettings["SMTPName"].Trim();
+                ManagerMailID = System.Configuration.ConfigurationManager.AppSettings["MailID"].Trim();
+                ManagerPassword = Data.Crypto.Decrypt(System.Configuration.ConfigurationManager.AppSettings["PWD"].Trim());
+                bool.TryParse(System.Configuration.ConfigurationManager.AppSettings["EnableSSL"].Trim(), out enableSSL);
 
                 System.Net.Mail.MailMessage objMail = new System.Net.Mail.MailMessage();
                 objMail.From = new System.Net.Mail.MailAddress(ManagerMailID);
@@ -1022,10 +1020,9 @@ namespace Solderel.Lms.Business.BAL
                 smtpClient.EnableSsl = enableSSL;
                 smtpClient.Credentials = new System.Net.NetworkCredential(ManagerMailID, ManagerPassword);
 
-                if (!attachment.Trim().ToUpper().Equals("".ToUpper()))
+                if (!attachment.Trim().Equals(""))
                 {
-                    System.Net.Mail.Attachment attachmentFile;
-                    attachmentFile = new System.Net.Mail.Attachment(attachment);
+                    System.Net.Mail.Attachment attachmentFile = new System.Net.Mail.Attachment(attachment);
                     objMail.Attachments.Add(attachmentFile);
                 }
 
@@ -1070,7 +1067,7 @@ namespace Solderel.Lms.Business.BAL
                 int serviceMode = 0;
                 string statusMsg = string.Empty;
 
-                int.TryParse(System.Configuration.ConfigurationManager.AppSettings["ServiceMode"].ToString().Trim(), out serviceMode);
+                int.TryParse(System.Configuration.ConfigurationManager.AppSettings["ServiceMode"].Trim(), out serviceMode);
 
                 switch (serviceMode)
                 {
